@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 
 namespace Mitavel.Enos
 {
@@ -17,7 +18,7 @@ namespace Mitavel.Enos
             else
             {
                 fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                br = new BinaryReader(fs);
+                br = new BinaryReader(fs, Encoding.Latin1);
             }
         }
 
