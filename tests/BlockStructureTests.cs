@@ -51,7 +51,7 @@ namespace Mitavel.Enos.Tests
         [Fact]
         public void WalkingAFileReadsEachRecordAfterPeekingItsType()
         {
-            // 0xF0 followed by 0x01..0x03 is no text character: the peek must still give the byte.
+            // 0xF0 0xF1 is no UTF-8 character: the peek must still give the byte, not a decoded char.
             byte[] adm = Slot(0x01), evt = Slot(0x02), mea = Slot(0xF0);
             using (BlockStructure bs = new BlockStructure(WriteFile(adm, evt, mea)))
             {
