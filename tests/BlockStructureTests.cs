@@ -40,9 +40,9 @@ namespace Mitavel.Enos.Tests
             return path;
         }
 
-        private T ReadOne<T>(byte[] slot)
+        private static T ReadOne<T>(string path)
         {
-            using (BlockStructure bs = new BlockStructure(WriteFile(slot)))
+            using (BlockStructure bs = new BlockStructure(path))
             {
                 return bs.Reading<T>();
             }
@@ -80,15 +80,16 @@ namespace Mitavel.Enos.Tests
         public void EachLayoutHasItsFieldsAtTheOffsetsItsCommentsGive()
         {
             byte[] slot = Slot(0);
+            string path = WriteFile(slot);
 
-            AdmRec adm = ReadOne<AdmRec>(slot);
+            AdmRec adm = ReadOne<AdmRec>(path);
             Assert.Equal(32, adm.RecArea);
             Assert.Equal(BitConverter.ToInt16(slot, 40), adm.RecInf);
             Assert.Equal(BitConverter.ToUInt16(slot, 44), adm.CellP);
             Assert.Equal(48, adm.filler1[0]);
             Assert.Equal(63, adm.filler1[15]);
 
-            EventRec evt = ReadOne<EventRec>(slot);
+            EventRec evt = ReadOne<EventRec>(path);
             Assert.Equal(15, evt.SNTNS);
             Assert.Equal(BitConverter.ToInt16(slot, 18), evt.MulAllocS);
             Assert.Equal(BitConverter.ToInt16(slot, 26), evt.MulAllocT);
@@ -96,26 +97,26 @@ namespace Mitavel.Enos.Tests
             Assert.Equal(BitConverter.ToInt16(slot, 60), evt.ConnRefOld);
             Assert.Equal(63, evt.EDataAdd);
 
-            EventRecAddit addit = ReadOne<EventRecAddit>(slot);
+            EventRecAddit addit = ReadOne<EventRecAddit>(path);
             Assert.Equal(BitConverter.ToUInt16(slot, 26), addit.CellP7);
             Assert.Equal(BitConverter.ToInt16(slot, 30), addit.CCode11);
             Assert.Equal(44, addit.HighHORate);
             Assert.Equal(62, addit.ConnRef);
             Assert.Equal(63, addit.filler2);
 
-            HopRec hop = ReadOne<HopRec>(slot);
+            HopRec hop = ReadOne<HopRec>(path);
             Assert.Equal(28, hop.MsAllocLen);
             Assert.Equal(37, hop.filler1[0]);
             Assert.Equal(61, hop.filler1[24]);
             Assert.Equal(BitConverter.ToInt16(slot, 62), hop.ConnRef);
 
-            MeaRec mea = ReadOne<MeaRec>(slot);
+            MeaRec mea = ReadOne<MeaRec>(path);
             Assert.Equal(BitConverter.ToUInt16(slot, 24), mea.CellP1);
             Assert.Equal(BitConverter.ToUInt16(slot, 54), mea.CellP6);
             Assert.Equal(60, mea.CellPStatu);
             Assert.Equal(BitConverter.ToInt16(slot, 62), mea.ConnRef);
 
-            TransRec trans = ReadOne<TransRec>(slot);
+            TransRec trans = ReadOne<TransRec>(path);
             Assert.Equal(BitConverter.ToUInt16(slot, 16), trans.CellP2);
             Assert.Equal(BitConverter.ToUInt16(slot, 28), trans.CellP3);
             Assert.Equal(BitConverter.ToUInt16(slot, 40), trans.CellP4);
