@@ -14,7 +14,10 @@ namespace Mitavel.Enos
         public BlockStructure(string filePath)
         {
             if (!File.Exists(filePath))
+            {
                 Debug.Fail("路径名不能为空");
+                throw new FileNotFoundException("路径名不能为空", filePath);
+            }
             else
             {
                 fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);

@@ -159,7 +159,7 @@ namespace Mitavel.Enos.Tests
         }
 
         [Fact]
-        public void APathThatDoesNotExistIsReportedThroughDebugFail()
+        public void APathThatDoesNotExistIsReportedThroughDebugFailAndThrows()
         {
             FailListener listener = new FailListener();
             TraceListener[] saved = new TraceListener[Trace.Listeners.Count];
@@ -168,7 +168,7 @@ namespace Mitavel.Enos.Tests
             Trace.Listeners.Add(listener);
             try
             {
-                new BlockStructure(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).Dispose();
+                Assert.Throws<FileNotFoundException>(() => new BlockStructure(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())));
             }
             finally
             {
