@@ -54,10 +54,8 @@ namespace Mitavel.Enos
         /// </summary>
         public T Reading<T>()
         {
-            T t= default(T);
             byte[] tb = br.ReadBytes(Marshal.SizeOf(typeof(T)));
-            t= (T)this.Bytes2Struct(tb, typeof(T));
-            return t;
+            return (T)this.Bytes2Struct(tb, typeof(T));
         }
 
         private object Bytes2Struct(byte[] rawdatas, Type anytype)
