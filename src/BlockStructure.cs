@@ -60,15 +60,15 @@ namespace Mitavel.Enos
 
         private object Bytes2Struct(byte[] rawdatas, Type anytype)
         {
-            int i = Marshal.SizeOf(anytype);
+            int size = Marshal.SizeOf(anytype);
 
-            IntPtr ip = Marshal.AllocHGlobal(i);
+            IntPtr ip = Marshal.AllocHGlobal(size);
             // At end of file ReadBytes returns fewer bytes, so the buffer is zeroed first and
             // fields past the short read come out as zero.
-            if (i > rawdatas.Length)
+            if (size > rawdatas.Length)
             {
-                byte[] tb = new byte[i];
-                Marshal.Copy(tb, 0, ip, i);
+                byte[] tb = new byte[size];
+                Marshal.Copy(tb, 0, ip, size);
             }
             Marshal.Copy(rawdatas, 0, ip, rawdatas.Length);
 
